@@ -1,0 +1,38 @@
+using UnityEngine;
+using HutongGames.PlayMaker;
+
+public class Chess : MonoBehaviour
+{
+    [SerializeField] private PlayMakerFSM fsm;
+    [SerializeField] private Transform chessVisual;
+    private bool isMoving;
+    private Vector3[] movingVectors;
+
+    private void Start() {
+        isMoving = false;
+    }
+
+    public bool IsMoving() {
+        return isMoving;
+    }
+
+    public void SetMovingVectors(Vector3[] vectors) {
+        movingVectors = (Vector3[])vectors.Clone();
+    }
+
+    public void DestroySelf() {
+        Debug.Log("Chess on " + transform.position.ToString() + " has been destroyed");
+        Destroy(gameObject);
+    }
+
+    public override string ToString() {
+        return "chess";
+    }
+    public void SetVisualColor(Color color) {
+        chessVisual.GetComponent<SpriteRenderer>().color = color;
+    }
+
+    public Color GetVisualColor() {
+        return chessVisual.GetComponent<SpriteRenderer>().color;
+    }
+}
