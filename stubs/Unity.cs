@@ -127,6 +127,12 @@ public struct Vector3
     public override bool Equals(object other) => other is Vector3 v && this == v;
     public override int GetHashCode() => (x, y, z).GetHashCode();
     public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+
+    public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
+        Vector3 toTarget = target - current;
+        float distance = MathF.Sqrt(toTarget.x * toTarget.x + toTarget.y * toTarget.y + toTarget.z * toTarget.z);
+        return distance <= maxDistanceDelta ? target : current + toTarget * (maxDistanceDelta / distance);
+    }
 }
 
 public struct Quaternion
@@ -177,6 +183,11 @@ public static class Debug
 public static class Input
 {
     public static Vector3 mousePosition;
+}
+
+public static class Time
+{
+    public static float deltaTime = 0.02f;
 }
 
 // A camera that maps the screen onto the world one to one.

@@ -7,6 +7,8 @@ public class Chess : MonoBehaviour
     [SerializeField] private Transform chessVisual;
     private bool isMoving;
     private Vector3[] movingVectors;
+    private int movingIndex;
+    [SerializeField] private float moveSpeed = 100f;
 
     private void Start() {
         isMoving = false;
@@ -18,6 +20,20 @@ public class Chess : MonoBehaviour
 
     public void SetMovingVectors(Vector3[] vectors) {
         movingVectors = (Vector3[])vectors.Clone();
+        movingIndex = 0;
+        isMoving = true;
+    }
+
+    // Walks toward each vector in turn at a steady speed, and stops on the last
+    private void Update() {
+        if (!isMoving) {
+            return;
+        }
+        transform.position = Vector3.MoveTowards(transform.position, movingVectors[movingIndex], moveSpeed * Time.deltaTime);
+        if (transform.position == movingVectors[movingIndex]) {
+            movingIndex++;
+            isMoving = movingIndex < movingVectors.Length;
+        }
     }
 
     public void DestroySelf() {
