@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine, which can't be had here: only the members that the game and its start call.
-// GameObjects hold components; Instantiate copies a prefab as Unity does; there is no renderer.
+// Stand-in for the Unity engine, which can't be had here: only the members that the game and its start call; no renderer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,8 +8,6 @@ namespace UnityEngine;
 
 public class Object
 {
-    private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-
     // Copies the original's GameObject with its components; references to the original's own parts point at the copy's.
     public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
         GameObject source = original as GameObject ?? (original as Component).gameObject;
@@ -23,15 +20,12 @@ public class Object
             copy.components.Add(clone);
         }
         foreach (Component clone in copy.components) {
-            for (Type type = clone.GetType(); type != typeof(Object); type = type.BaseType) {
-                foreach (FieldInfo field in type.GetFields(Fields)) {
-                    if (field.GetValue(clone) is Object value && copies.TryGetValue(value, out Object target)) {
-                        field.SetValue(clone, target);
-                    }
+            foreach (FieldInfo field in clone.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)) {
+                if (field.GetValue(clone) is Object value && copies.TryGetValue(value, out Object target)) {
+                    field.SetValue(clone, target);
                 }
             }
         }
-        copy.SetActive(source.activeSelf);
         copy.transform.position = position;
         return (T)copies[original];
     }
@@ -91,15 +85,9 @@ public class Component : Object
 
 public class MonoBehaviour : Component { }
 
-public class Transform : Component
-{
-    public Vector3 position;
-}
+public class Transform : Component { public Vector3 position; }
 
-public class SpriteRenderer : Component
-{
-    public Color color;
-}
+public class SpriteRenderer : Component { public Color color; }
 
 public class ScriptableObject : Object { }
 
@@ -107,27 +95,14 @@ public class SerializeField : Attribute { }
 
 public class CreateAssetMenu : Attribute { }
 
-public struct Vector3
+public record struct Vector3(float x, float y, float z = 0f)
 {
-    public float x, y, z;
     public static readonly Vector3 zero = new Vector3(0f, 0f);
     public static readonly Vector3 one = new Vector3(1f, 1f, 1f);
-
-    public Vector3(float x, float y, float z = 0f) {
-        this.x = x;
-        this.y = y;
-        this.z = z;
-    }
 
     public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
     public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
     public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
-    public static bool operator ==(Vector3 a, Vector3 b) => a.x == b.x && a.y == b.y && a.z == b.z;
-    public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
-    public override bool Equals(object other) => other is Vector3 v && this == v;
-    public override int GetHashCode() => (x, y, z).GetHashCode();
-    public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
-
     public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
         Vector3 toTarget = target - current;
         float distance = MathF.Sqrt(toTarget.x * toTarget.x + toTarget.y * toTarget.y + toTarget.z * toTarget.z);
@@ -135,27 +110,11 @@ public struct Vector3
     }
 }
 
-public struct Quaternion
-{
-    public static readonly Quaternion identity = new Quaternion();
-}
+public struct Quaternion { public static readonly Quaternion identity = new Quaternion(); }
 
-public struct Color
+public record struct Color(float r, float g, float b, float a = 1f)
 {
-    public float r, g, b, a;
     public static readonly Color green = new Color(0f, 1f, 0f);
-
-    public Color(float r, float g, float b, float a = 1f) {
-        this.r = r;
-        this.g = g;
-        this.b = b;
-        this.a = a;
-    }
-
-    public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
-    public static bool operator !=(Color x, Color y) => !(x == y);
-    public override bool Equals(object other) => other is Color c && this == c;
-    public override int GetHashCode() => (r, g, b, a).GetHashCode();
 }
 
 public static class Mathf
@@ -169,7 +128,6 @@ public static class Random
 {
     private static readonly System.Random random = new System.Random();
 
-    // The upper bound is excluded, as Unity's int Range does.
     public static int Range(int minInclusive, int maxExclusive) => random.Next(minInclusive, maxExclusive);
 }
 
@@ -180,15 +138,9 @@ public static class Debug
     public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 }
 
-public static class Input
-{
-    public static Vector3 mousePosition;
-}
+public static class Input { public static Vector3 mousePosition; }
 
-public static class Time
-{
-    public static float deltaTime = 0.02f;
-}
+public static class Time { public static float deltaTime = 0.02f; }
 
 // A camera that maps the screen onto the world one to one.
 public class Camera

@@ -5,15 +5,11 @@ public class Grid<TGridObject>
 {
     public event Action<int, int> OnGridObjectChanged;
 
-    private int width;
-    private int height;
     private float cellSize;
     private Vector3 originPosition;
     private TGridObject[,] gridArray;
 
     public Grid(int width, int height, float cellSize, Vector3 originPosition, Func<Grid<TGridObject>, int, int, TGridObject> createGridObject) {
-        this.width = width;
-        this.height = height;
         this.cellSize = cellSize;
         this.originPosition = originPosition;
         gridArray = new TGridObject[width, height];
@@ -34,7 +30,7 @@ public class Grid<TGridObject>
     }
 
     public TGridObject GetGridObject(int x, int y) {
-        if (x >= 0 && y >= 0 && x < width && y < height) {
+        if (x >= 0 && y >= 0 && x < gridArray.GetLength(0) && y < gridArray.GetLength(1)) {
             return gridArray[x, y];
         }
         return default;

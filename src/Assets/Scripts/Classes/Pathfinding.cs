@@ -3,7 +3,6 @@ using UnityEngine;
 
 public class Pathfinding
 {
-    // Laid exactly over the board's chess grid
     private Grid<PathNode> grid;
 
     public Pathfinding(int width, int height) {
@@ -21,19 +20,10 @@ public class Pathfinding
     public List<Vector3> FindPath(Vector3 startWorldPosition, Vector3 endWorldPosition) {
         grid.GetXY(startWorldPosition, out int startX, out int startY);
         grid.GetXY(endWorldPosition, out int endX, out int endY);
-        List<PathNode> path = FindPath(startX, startY, endX, endY);
-        if (path == null) {
-            return null;
-        }
-        List<Vector3> vectorPath = new List<Vector3>();
-        foreach (PathNode node in path) {
-            vectorPath.Add(grid.GetWorldPosition(node.x, node.y));
-        }
-        return vectorPath;
+        return FindPath(startX, startY, endX, endY)?.ConvertAll(node => grid.GetWorldPosition(node.x, node.y));
     }
 
-    // Breadth first over walkable nodes, steps up, down, left or right: the first path to reach the end is a shortest one.
-    // The start holds the moving chess, so it need not be walkable.
+    // Breadth first in steps up, down, left or right over walkable nodes (the start holds the moving chess): a shortest path.
     public List<PathNode> FindPath(int startX, int startY, int endX, int endY) {
         PathNode startNode = GetNode(startX, startY);
         PathNode endNode = GetNode(endX, endY);
