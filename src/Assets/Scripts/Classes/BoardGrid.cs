@@ -63,7 +63,7 @@ public class BoardGrid : MonoBehaviour
             for (int y = 0; y < height; y++) {
                 Vector3 pos = chessGrid.GetWorldPosition(x, y);
                 pos.z = 1f;
-                Transform ct = Instantiate(chessTilePrefab, pos, Quaternion.identity);
+                Instantiate(chessTilePrefab, pos, Quaternion.identity);
             }
         }
     }
@@ -141,14 +141,10 @@ public class BoardGrid : MonoBehaviour
         if (firstChessTile.x == secondChessTile.x) {
             int maxY = Mathf.Max(firstChessTile.y, secondChessTile.y);
             int minY = Mathf.Min(firstChessTile.y, secondChessTile.y);
-            for (int y = minY; y < maxY; y++) {
-                if (y == minY) {
-                    continue;
+            for (int y = minY + 1; y < maxY; y++) {
+                if (chessGrid.GetGridObject(firstChessTile.x, y).chess != null) {
+                    return false;
                 }
-                Chess erroredChess = chessGrid.GetGridObject(firstChessTile.x, y).chess;
-                if (erroredChess == null)
-                    continue;
-                return false;
             }
             return true;
         }
@@ -156,14 +152,10 @@ public class BoardGrid : MonoBehaviour
         if (firstChessTile.y == secondChessTile.y) {
             int maxX = Mathf.Max(firstChessTile.x, secondChessTile.x);
             int minX = Mathf.Min(firstChessTile.x, secondChessTile.x);
-            for (int x = minX; x < maxX; x++) {
-                if (x == minX) {
-                    continue;
+            for (int x = minX + 1; x < maxX; x++) {
+                if (chessGrid.GetGridObject(x, firstChessTile.y).chess != null) {
+                    return false;
                 }
-                Chess erroredChess = chessGrid.GetGridObject(x, firstChessTile.y).chess;
-                if (erroredChess == null)
-                    continue;
-                return false;
             }
             return true;
         }
