@@ -15,7 +15,7 @@ public class BoardGrid : MonoBehaviour
 
     // For actual decision making
     private Grid<ChessTile> chessGrid;
-    private List<ChessTile> voidChesses;
+    private List<ChessTile> emptyChessTiles;
     private List<Chess> activeChesses;
 
     public bool IsChessExist(Vector3 pos) {
@@ -51,11 +51,11 @@ public class BoardGrid : MonoBehaviour
         // Then initialize new
         pathfinding = new Pathfinding(width, height);
         chessGrid = new Grid<ChessTile>(width, height, 10f, Vector3.zero, (Grid<ChessTile> g, int x, int y) => new ChessTile(g, x, y));
-        voidChesses = new List<ChessTile>();
+        emptyChessTiles = new List<ChessTile>();
         activeChesses = new List<Chess>();
         
         InitChessTile();
-        VoidChessInit();
+        InitEmptyChessTiles();
     }
 
     private void InitChessTile() {
@@ -76,12 +76,12 @@ public class BoardGrid : MonoBehaviour
 
     public void RandomlySpawnChess(int loops) {
         for (int i = 0; i < loops; i++) {
-            if (voidChesses.Count == 0) {
+            if (emptyChessTiles.Count == 0) {
                 return;
             }  
-            int randChessTileId = Random.Range(0, voidChesses.Count);
-            ChessTile ct = voidChesses[randChessTileId];
-            voidChesses.Remove(ct);
+            int randChessTileId = Random.Range(0, emptyChessTiles.Count);
+            ChessTile ct = emptyChessTiles[randChessTileId];
+            emptyChessTiles.Remove(ct);
             Chess newChess = Instantiate(chessPrefab, chessGrid.GetWorldPosition(ct.x, ct.y), Quaternion.identity).GetComponent<Chess>();
             activeChesses.Add(newChess);
 
@@ -94,19 +94,19 @@ public class BoardGrid : MonoBehaviour
     }
 
     private void AddEmptyChessTile(Vector3 pos) {
-        voidChesses.Add(chessGrid.GetGridObject(pos));
+        emptyChessTiles.Add(chessGrid.GetGridObject(pos));
         Debug.Log(pos.ToString() + " has become empty");
     }
 
     private void RemoveEmptyChessTile(Vector3 pos) {
-        voidChesses.Remove(chessGrid.GetGridObject(pos));
+        emptyChessTiles.Remove(chessGrid.GetGridObject(pos));
         Debug.Log(pos.ToString() + " has become occupied");
     }
 
-    private void VoidChessInit() {
+    private void InitEmptyChessTiles() {
         for (int x = 0; x < width; x++) {
             for (int y = 0; y < height; y++) {
-                voidChesses.Add(chessGrid.GetGridObject(x, y));
+                emptyChessTiles.Add(chessGrid.GetGridObject(x, y));
             }
         }
     }
@@ -231,14 +231,14 @@ public class BoardGrid : MonoBehaviour
     }
 
     public bool TestGameOverCondition() {
-        if (voidChesses.Count == 0) {
+        if (emptyChessTiles.Count == 0) {
             return true;
         } 
         return false;
     }
 
     public bool NoChessTest() {
-        if (voidChesses.Count == width * height) {
+        if (emptyChessTiles.Count == width * height) {
             return true;
         }
         return false;
